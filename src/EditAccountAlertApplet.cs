@@ -19,6 +19,7 @@ using Welririx.UI.Web.Events;
 using Welririx.UI.Themes;
 using Welririx.List;
 using Welririx.InterfaceEngine;
+using Welririx.Resources;
 
 namespace Welririx.Billing
 {
