@@ -616,7 +616,7 @@ namespace Welririx.Billing
 
 		/// <summary>
 		/// Fills gaOptions with the account checkbox, followed by one checkbox for each responsible
-		/// party. RenderAddressBasedOption is not called from here.
+		/// party and the address checkbox.
 		/// </summary>
 		private Result SetOptionsArea()
 		{
@@ -642,6 +642,9 @@ namespace Welririx.Billing
 					
 						if(objResult.IsSuccess)
 							objResult += RenderIdentityBasedOption(objDynGUI, objAccount);
+
+						if(objResult.IsSuccess)
+							objResult += RenderAddressBasedOption(objDynGUI, objAccount);
 					}
 					else
 						objResult += new Result(this, ResultCodesApplet.ComponentIsNull, ResultSeverity.Error, "DynamicGUI object is null in SetOptionsArea()");

@@ -102,6 +102,23 @@ namespace Welririx.Core.Business
 		CDBProvider GetProvider();
 		void Clear();
 	}
+
+	/// <summary>
+	/// The base of a business component: it keeps the user that it was created for.
+	/// </summary>
+	public abstract class BusinessComponent : IReadOnlyComponent
+	{
+		protected readonly User m_objUser;
+
+		protected BusinessComponent(User objUser)
+		{
+			m_objUser = objUser;
+		}
+
+		public CDBProvider GetProvider() { return m_objUser.GetProvider(); }
+
+		public abstract void Clear();
+	}
 }
 
 namespace Welririx.Core.Security
