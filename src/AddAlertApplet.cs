@@ -59,9 +59,9 @@ namespace Welririx.Billing
 		/// Checkbox ID prefixes; each dynamic checkbox ID is a prefix plus an integer key, for
 		/// example "acct_ChkBox_1042", and the handlers parse the key back out after the prefix.
 		/// </summary>
-		private const string	m_Acct_ChkBox_Suffix		= "acct_ChkBox_";
-		private const string	m_Id_ChkBox_Suffix			= "id_ChkBox_";
-		private const string	m_Addr_ChkBox_Suffix		= "addr_ChkBox_";
+		private const string	m_Acct_ChkBox_Prefix		= "acct_ChkBox_";
+		private const string	m_Id_ChkBox_Prefix			= "id_ChkBox_";
+		private const string	m_Addr_ChkBox_Prefix		= "addr_ChkBox_";
 
 		#endregion Object constants
 
@@ -123,9 +123,9 @@ namespace Welririx.Billing
 		protected override Result SetDefaultValues()
 		{
 			Result objResult				= Result.Success;
-			ArrayList m_arAcctKeys		= new ArrayList();
-			ArrayList m_arIdKeys			= new ArrayList();
-			ArrayList m_arAddrKeys		= new ArrayList();
+			ArrayList objAcctKeys		= new ArrayList();
+			ArrayList objIdKeys			= new ArrayList();
+			ArrayList objAddrKeys		= new ArrayList();
 
 			// Call the base applet framework SetDefaultValues() first
 			objResult += base.SetDefaultValues();
@@ -137,9 +137,9 @@ namespace Welririx.Billing
 				CompList.Add(NewComponent(m_AccountAlertMoniker, CurrentUser), m_AccountAlert);
 				CompList.Add(NewComponent(m_AlertDefinitionMoniker, CurrentUser), m_AlertDefinition);
 
-				SaveStateValue(m_ArrayAccountKeys, m_arAcctKeys);
-				SaveStateValue(m_ArrayIdKeys, m_arIdKeys);
-				SaveStateValue(m_ArrayAddrKeys, m_arAddrKeys);
+				SaveStateValue(m_ArrayAccountKeys, objAcctKeys);
+				SaveStateValue(m_ArrayIdKeys, objIdKeys);
+				SaveStateValue(m_ArrayAddrKeys, objAddrKeys);
 			}
 			return objResult;
 		}
@@ -189,8 +189,8 @@ namespace Welririx.Billing
 				// If the prefix is missing, IndexOf returns -1 and Substring starts before the end
 				// of the prefix length; a non-numeric tail makes the cast fail and the catch
 				// reports it.
-				int pos = sourceid.IndexOf(m_Acct_ChkBox_Suffix);
-				sourceid = sourceid.Substring(pos + m_Acct_ChkBox_Suffix.Length);
+				int pos = sourceid.IndexOf(m_Acct_ChkBox_Prefix);
+				sourceid = sourceid.Substring(pos + m_Acct_ChkBox_Prefix.Length);
 			
 				accountSelected.Add(Converter.CastToInt(sourceid));
 				SaveStateValue(m_ArrayAccountKeys,accountSelected);
@@ -216,8 +216,8 @@ namespace Welririx.Billing
 				ArrayList accountSelected	= (ArrayList)GetStateValue(m_ArrayAccountKeys);
 				string sourceid		= VContext.SourceID;
 
-				int pos = sourceid.IndexOf(m_Acct_ChkBox_Suffix);
-				sourceid = sourceid.Substring(pos + m_Acct_ChkBox_Suffix.Length);
+				int pos = sourceid.IndexOf(m_Acct_ChkBox_Prefix);
+				sourceid = sourceid.Substring(pos + m_Acct_ChkBox_Prefix.Length);
 
 				// ArrayList.Contains and Remove compare boxed ints by value, so a fresh cast of
 				// the same text matches the stored entry.
@@ -248,8 +248,8 @@ namespace Welririx.Billing
 				ArrayList idSelected	= (ArrayList)GetStateValue(m_ArrayIdKeys);
 				string sourceid		= VContext.SourceID;
 
-				int pos = sourceid.IndexOf(m_Id_ChkBox_Suffix);
-				sourceid = sourceid.Substring(pos + m_Id_ChkBox_Suffix.Length);
+				int pos = sourceid.IndexOf(m_Id_ChkBox_Prefix);
+				sourceid = sourceid.Substring(pos + m_Id_ChkBox_Prefix.Length);
 			
 				idSelected.Add(Converter.CastToInt(sourceid));
 				SaveStateValue(m_ArrayIdKeys,idSelected);
@@ -274,8 +274,8 @@ namespace Welririx.Billing
 				ArrayList idSelected	= (ArrayList)GetStateValue(m_ArrayIdKeys);
 				string sourceid		= VContext.SourceID;
 
-				int pos = sourceid.IndexOf(m_Id_ChkBox_Suffix);
-				sourceid = sourceid.Substring(pos + m_Id_ChkBox_Suffix.Length);
+				int pos = sourceid.IndexOf(m_Id_ChkBox_Prefix);
+				sourceid = sourceid.Substring(pos + m_Id_ChkBox_Prefix.Length);
 
 				containsKey = idSelected.Contains(Converter.CastToInt(sourceid));
 				if(containsKey)
@@ -304,10 +304,10 @@ namespace Welririx.Billing
 				ArrayList addrSelected	= (ArrayList)GetStateValue(m_ArrayAddrKeys);
 				string sourceid			= VContext.SourceID;
 
-				int pos = sourceid.IndexOf(m_Addr_ChkBox_Suffix);
+				int pos = sourceid.IndexOf(m_Addr_ChkBox_Prefix);
 
 				// Get rid of all but our key.
-				sourceid = sourceid.Substring(pos + m_Addr_ChkBox_Suffix.Length);
+				sourceid = sourceid.Substring(pos + m_Addr_ChkBox_Prefix.Length);
 
 				addrSelected.Add(Converter.CastToInt(sourceid));
 
@@ -333,8 +333,8 @@ namespace Welririx.Billing
 				ArrayList addrSelected	= (ArrayList)GetStateValue(m_ArrayAddrKeys);
 				string sourceid		= VContext.SourceID;
 
-				int pos = sourceid.IndexOf(m_Addr_ChkBox_Suffix);
-				sourceid = sourceid.Substring(pos + m_Addr_ChkBox_Suffix.Length);
+				int pos = sourceid.IndexOf(m_Addr_ChkBox_Prefix);
+				sourceid = sourceid.Substring(pos + m_Addr_ChkBox_Prefix.Length);
 
 				containsKey = addrSelected.Contains(Converter.CastToInt(sourceid));
 				if(containsKey)
@@ -678,18 +678,18 @@ namespace Welririx.Billing
 			}
 			if(objResult.IsSuccess)
 			{
-				CheckBox CheckBox2				= new CheckBox();
+				CheckBox objBoxLabel			= new CheckBox();
 				// The ID must be the prefix followed by the key, because the select and deselect
 				// handlers parse the key back out of it.
-				CheckBox2.ID					= m_Acct_ChkBox_Suffix + p_Account.AccountKey.ToString();
-				CheckBox2.DeselectRuleId		= "OnDeselectAccountCheckBox";
-				CheckBox2.SelectRuleId			= "OnSelectAccountCheckBox";
-				CheckBox2.DeselectRuleId		= "OnDeselectAccountCheckBox";
-				CheckBox2.Width					= Unit.Pixel(m_Window_HalfWidth);
+				objBoxLabel.ID					= m_Acct_ChkBox_Prefix + p_Account.AccountKey.ToString();
+				objBoxLabel.DeselectRuleId		= "OnDeselectAccountCheckBox";
+				objBoxLabel.SelectRuleId		= "OnSelectAccountCheckBox";
+				objBoxLabel.DeselectRuleId		= "OnDeselectAccountCheckBox";
+				objBoxLabel.Width				= Unit.Pixel(m_Window_HalfWidth);
 
-				CheckBox2.Text					= "Account # " + p_Account.Number;
+				objBoxLabel.Text				= "Account # " + p_Account.Number;
 
-				objResult += p_objGUI.AddCheckBox(CheckBox2,
+				objResult += p_objGUI.AddCheckBox(objBoxLabel,
 					(DynamicGUI.ControlAlignment)DataControlField.Alignment.Left, true);
 			}
 			
@@ -705,11 +705,11 @@ namespace Welririx.Billing
 		{
 			Result objResult		= Result.Success;
 
-			IResponsiblePartyLogCollection m_Identities;
-			m_Identities				= (IResponsiblePartyLogCollection)ServerApplication.NewComponent("Welririx.Billing.ResponsiblePartyLogCollection", CurrentUser);
-			m_Identities.GetResponsiblePartiesLogForAccount(p_Account.AccountKey);
+			IResponsiblePartyLogCollection objResponsibleParties;
+			objResponsibleParties		= (IResponsiblePartyLogCollection)ServerApplication.NewComponent("Welririx.Billing.ResponsiblePartyLogCollection", CurrentUser);
+			objResponsibleParties.GetResponsiblePartiesLogForAccount(p_Account.AccountKey);
 
-			if(m_Identities.Count > 0)
+			if(objResponsibleParties.Count > 0)
 			{
 
 				if(objResult.IsSuccess)
@@ -726,19 +726,19 @@ namespace Welririx.Billing
 
 				if(objResult.IsSuccess)
 				{
-					foreach(IResponsiblePartyLog objIdentities in (IResponsiblePartyLogCollection) m_Identities)
+					foreach(IResponsiblePartyLog objResponsibleParty in (IResponsiblePartyLogCollection) objResponsibleParties)
 					{
 						if(!objResult.IsSuccess)
 						{
 							break;
 						}
 						CheckBox objBoxLabel				= new CheckBox();
-						objBoxLabel.ID						= m_Id_ChkBox_Suffix + objIdentities.Identity.IdentityKey.ToString();
+						objBoxLabel.ID						= m_Id_ChkBox_Prefix + objResponsibleParty.Identity.IdentityKey.ToString();
 						objBoxLabel.Checked					= false;
 						objBoxLabel.SelectRuleId			= "OnSelectIdCheckBox";
 						objBoxLabel.DeselectRuleId			= "OnDeselectIdCheckBox";
 						objBoxLabel.Width					= Unit.Pixel(m_Window_HalfWidth);
-						objBoxLabel.Text					= objIdentities.Identity.FirstName + " " + objIdentities.Identity.LastName;
+						objBoxLabel.Text					= objResponsibleParty.Identity.FirstName + " " + objResponsibleParty.Identity.LastName;
 						objResult += p_objGUI.AddCheckBox(objBoxLabel,
 							(DynamicGUI.ControlAlignment)DataControlField.Alignment.Left, true);
 					}
@@ -778,7 +778,7 @@ namespace Welririx.Billing
 					if(objResult.IsSuccess)
 					{
 						CheckBox objBoxLabel			= new CheckBox();
-						objBoxLabel.ID					= m_Addr_ChkBox_Suffix + p_Account.Address.AddressKey.ToString();
+						objBoxLabel.ID					= m_Addr_ChkBox_Prefix + p_Account.Address.AddressKey.ToString();
 						objBoxLabel.Checked				= false;
 						objBoxLabel.SelectRuleId		= "OnSelectAddrCheckBox";
 						objBoxLabel.DeselectRuleId		= "OnDeselectAddrCheckBox";
