@@ -362,9 +362,9 @@ namespace Welririx.Billing
 			int iAcctKey;
 			int iIdKey;
 			int iAddrKey;
-            ArrayList objAcctKeys = new ArrayList();
-            ArrayList objIdKeys = new ArrayList();
-            ArrayList objAddrKeys = new ArrayList();
+			ArrayList objAcctKeys;
+			ArrayList objIdKeys;
+			ArrayList objAddrKeys;
 
 
 			// Validate all controls on the page (calls server-control Validate on
@@ -382,7 +382,7 @@ namespace Welririx.Billing
 				{
 					string sTransactName = "AddAlerts";
 
-					CDBProvider provider = ((IReadOnlyComponent)CurrentUser).GetProvider();
+					CDBProvider provider = CurrentUser.GetProvider();
 
 					objResult += provider.BeginTransaction(sTransactName);
 					if (objResult.IsSuccess)
@@ -400,7 +400,6 @@ namespace Welririx.Billing
 									{
 										break;
 									}
-									iAcctKey = NullDefault.IntDefault;
 									iAcctKey = (int)objAcctKeys[i];
 									// The one AccountAlert component bound to the page fields is
 									// reused, only its account key changing for each add.
@@ -423,7 +422,6 @@ namespace Welririx.Billing
 									{
 										break;
 									}
-									iIdKey = NullDefault.IntDefault;
 									iIdKey = (int)objIdKeys[i];
 									((IReadOnlyComponent)objIdentityAlert).Clear();
 
@@ -469,7 +467,6 @@ namespace Welririx.Billing
 									{
 										break;
 									}
-									iAddrKey = NullDefault.IntDefault;
 									iAddrKey = (int)objAddrKeys[i];
 									((IReadOnlyComponent)objAddressAlert).Clear();
 
@@ -674,7 +671,7 @@ namespace Welririx.Billing
 				lblAcctBased.AllowInternalLineBreak = false;
 				lblAcctBased.Height				= Unit.Pixel(20);
 				objResult += p_objGUI.AddLabel(lblAcctBased,
-					(DynamicGUI.ControlAlignment)DataControlField.Alignment.Left, true);
+					DynamicGUI.ControlAlignment.Left, true);
 			}
 			if(objResult.IsSuccess)
 			{
@@ -682,7 +679,6 @@ namespace Welririx.Billing
 				// The ID must be the prefix followed by the key, because the select and deselect
 				// handlers parse the key back out of it.
 				objBoxLabel.ID					= m_Acct_ChkBox_Prefix + p_Account.AccountKey.ToString();
-				objBoxLabel.DeselectRuleId		= "OnDeselectAccountCheckBox";
 				objBoxLabel.SelectRuleId		= "OnSelectAccountCheckBox";
 				objBoxLabel.DeselectRuleId		= "OnDeselectAccountCheckBox";
 				objBoxLabel.Width				= Unit.Pixel(m_Window_HalfWidth);
@@ -690,7 +686,7 @@ namespace Welririx.Billing
 				objBoxLabel.Text				= "Account # " + p_Account.Number;
 
 				objResult += p_objGUI.AddCheckBox(objBoxLabel,
-					(DynamicGUI.ControlAlignment)DataControlField.Alignment.Left, true);
+					DynamicGUI.ControlAlignment.Left, true);
 			}
 			
 			return objResult;
@@ -721,12 +717,12 @@ namespace Welririx.Billing
 					lblIdBased.Text					= "Identity-Based";
 					lblIdBased.Width					= Unit.Pixel(m_Window_QuarterWidth);
 					objResult += p_objGUI.AddLabel(lblIdBased,
-						(DynamicGUI.ControlAlignment)DataControlField.Alignment.Left, true);
+						DynamicGUI.ControlAlignment.Left, true);
 				}
 
 				if(objResult.IsSuccess)
 				{
-					foreach(IResponsiblePartyLog objResponsibleParty in (IResponsiblePartyLogCollection) objResponsibleParties)
+					foreach(IResponsiblePartyLog objResponsibleParty in objResponsibleParties)
 					{
 						if(!objResult.IsSuccess)
 						{
@@ -740,7 +736,7 @@ namespace Welririx.Billing
 						objBoxLabel.Width					= Unit.Pixel(m_Window_HalfWidth);
 						objBoxLabel.Text					= objResponsibleParty.Identity.FirstName + " " + objResponsibleParty.Identity.LastName;
 						objResult += p_objGUI.AddCheckBox(objBoxLabel,
-							(DynamicGUI.ControlAlignment)DataControlField.Alignment.Left, true);
+							DynamicGUI.ControlAlignment.Left, true);
 					}
 				}
 
@@ -772,7 +768,7 @@ namespace Welririx.Billing
 						lblAddrBased.Text					= "Address-Based";
 						lblAddrBased.Width					= Unit.Pixel(m_Window_QuarterWidth);
 						objResult += p_objGUI.AddLabel(lblAddrBased,
-							(DynamicGUI.ControlAlignment)DataControlField.Alignment.Left, true);
+							DynamicGUI.ControlAlignment.Left, true);
 					}
 
 					if(objResult.IsSuccess)
@@ -787,7 +783,7 @@ namespace Welririx.Billing
 						objBoxLabel.Text				= sAddress;
 
 						objResult += p_objGUI.AddCheckBox(objBoxLabel,
-							(DynamicGUI.ControlAlignment)DataControlField.Alignment.Left, true);
+							DynamicGUI.ControlAlignment.Left, true);
 					}
 				} // end check length of address field
 			}

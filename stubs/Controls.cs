@@ -28,11 +28,6 @@ namespace Welririx.UI.Web.Controls
 		public string SelectRuleId		{ get; set; }
 		public string DeselectRuleId	{ get; set; }
 	}
-
-	public class DataControlField
-	{
-		public enum Alignment { Left }
-	}
 }
 
 namespace Welririx.UI.Web.Events
