@@ -21,7 +21,7 @@ namespace Welririx.Billing
     public class AddAlert : Page
     {
 		/// <summary>
-		/// The control fields below are bound by ID to the markup; AlertApplet looks some of them
+		/// The control fields below are bound by ID to the markup; AddAlertApplet looks some of them
 		/// up by name, such as ebInitiatedBy, ebEffectiveDate, gaOptions and ddType, so renaming
 		/// one breaks that lookup.
 		/// </summary>

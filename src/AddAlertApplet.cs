@@ -152,7 +152,7 @@ namespace Welririx.Billing
 		{
 			Result objResult						= Result.Success;
 
-			// Call base.InitialLoad() from CHIL
+			// Call base.InitialLoad() from ChildVisualApplet
 			objResult += base.InitialLoad();
 
 			// If the returned result is success, build the dynamic GUI

@@ -83,7 +83,7 @@ namespace Welririx.Billing
     {
       Result result = Result.Success;
 
-      Welririx.Resources.IIdentityAlert objIdentityAlert = this.CompList.GetByID( m_IdentityAlert ) as Welririx.Resources.IIdentityAlert;
+      IIdentityAlert objIdentityAlert = this.CompList.GetByID( m_IdentityAlert ) as IIdentityAlert;
       this.SaveStateValue( m_AlertKey, iAlertKey );
 
       if ( objIdentityAlert != null )
@@ -135,7 +135,7 @@ namespace Welririx.Billing
       if ( result.IsSuccess )
       {
 
-        Welririx.Resources.IIdentityAlert objIdentityAlert = this.CompList.GetByID( m_IdentityAlert ) as Welririx.Resources.IIdentityAlert;
+        IIdentityAlert objIdentityAlert = this.CompList.GetByID( m_IdentityAlert ) as IIdentityAlert;
 
         // Only manual alerts keep the type list editable. There is no null check on the component
         // or its AlertDefinition.
@@ -179,7 +179,7 @@ namespace Welririx.Billing
         // result is returned as it is.
         if ( result.IsSuccess )
         {
-          Welririx.Resources.IIdentityAlert objIdentityAlert = this.CompList.GetByID( m_IdentityAlert ) as Welririx.Resources.IIdentityAlert;
+          IIdentityAlert objIdentityAlert = this.CompList.GetByID( m_IdentityAlert ) as IIdentityAlert;
           // This tests only the transaction result, not whether the component exists. A missing
           // component throws on the update call.
           if ( result.IsSuccess )
