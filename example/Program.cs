@@ -49,9 +49,7 @@ namespace AlertDesk
 							(ChildVisualApplet)new EditAccountAlertApplet() : new EditIdentityAlertApplet();
 						sAlert		= arWords[0] == "editidentity" ? "IdentityAlert" : "AccountAlert";
 						iCommands	= 0;
-						objResult	= objApplet.SignIn(objUser);
-						if(objResult.IsSuccess)
-							objResult += (Result)objApplet.GetType().GetMethod("InitView").Invoke(objApplet, new object[] { Converter.CastToInt(arWords[1]) });
+						objResult	= objApplet.OpenView(objUser, Converter.CastToInt(arWords[1]));
 					}
 					else if(objApplet == null)
 						objResult = new Result(null, 0, ResultSeverity.Error, "Open a screen first: add, editaccount or editidentity.");

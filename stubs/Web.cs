@@ -96,13 +96,16 @@ namespace Welririx.UI.Web
 		protected abstract string PageUrl { get; }
 
 		/// <summary>
-		/// Signs the user in and sets the applet's defaults, as the platform does before the parent
-		/// calls InitView.
+		/// Signs the user in and sets the applet's defaults, as the platform does, then calls the
+		/// applet's InitView on the key, as its parent does.
 		/// </summary>
-		public Result SignIn(User objUser)
+		public Result OpenView(User objUser, int iKey)
 		{
 			CurrentUser = objUser;
-			return SetDefaultValues();
+			Result objResult = SetDefaultValues();
+			if(objResult.IsSuccess)
+				objResult += (Result)GetType().GetMethod("InitView").Invoke(this, new object[] { iKey });
+			return objResult;
 		}
 
 		/// <summary>

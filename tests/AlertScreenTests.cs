@@ -54,8 +54,7 @@ public class AlertScreenTests : IDisposable
 	/// </summary>
 	private ChildVisualApplet Open(ChildVisualApplet objApplet, int iKey)
 	{
-		Assert.True(objApplet.SignIn(m_objUser).IsSuccess);
-		Assert.True(((Result)objApplet.GetType().GetMethod("InitView").Invoke(objApplet, new object[] { iKey })).IsSuccess);
+		Assert.True(objApplet.OpenView(m_objUser, iKey).IsSuccess);
 		return objApplet;
 	}
 
